@@ -60,9 +60,18 @@ namespace Photon.Pun
         public PhotonView photonView => GetComponent<PhotonView>();
     }
 
+    // A script that takes the network's callbacks while it is enabled.
+    public class MonoBehaviourPunCallbacks : MonoBehaviourPun
+    {
+        public virtual void OnEnable() => PhotonNetwork.callbackTargets.Add(this);
+        public virtual void OnDisable() => PhotonNetwork.callbackTargets.Remove(this);
+        public virtual void OnConnectedToMaster() { }
+    }
+
     public static class PhotonNetwork
     {
         internal static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
+        internal static readonly List<MonoBehaviourPunCallbacks> callbackTargets = new List<MonoBehaviourPunCallbacks>();
         static int lastActor, lastView;
         public static ServerSettings PhotonServerSettings { get; internal set; } = new ServerSettings();
         public static bool IsConnected { get; private set; }
@@ -73,6 +82,7 @@ namespace Photon.Pun
         internal static void Reset()
         {
             rooms.Clear();
+            callbackTargets.Clear();
             IsConnected = false;
             LocalPlayer = null;
             CurrentRoom = null;
@@ -85,6 +95,7 @@ namespace Photon.Pun
         {
             IsConnected = true;
             LocalPlayer ??= NewPlayer("");
+            foreach (var target in callbackTargets.ToArray()) if (target) target.OnConnectedToMaster();
             return true;
         }
 
