@@ -56,13 +56,11 @@ public class GenerateRoom : MonoBehaviour
             {
                 Vector3[] point = OVRManager.boundary.GetGeometry(OVRBoundary.BoundaryType.OuterBoundary);
                 Vector3[] rev_point2 = new Vector3[point.Length];
-                // Copies the boundary in reverse order into slots 1 to n-1; slot 0 is then
-                // duplicated from slot 1, so the last input point is dropped.
-                for (int i = point.Length - 1, j = 0; i > 0; i--, j++)
+                // Copies the boundary in reverse order.
+                for (int i = point.Length - 1, j = 0; i >= 0; i--, j++)
                 {
                     rev_point2[i] = point[j];
                 }
-                rev_point2[0] = rev_point2[1];
                 
 
                 // Outside the Rift the reversed points are used, changing the winding of the
