@@ -175,6 +175,8 @@ namespace UnityEngine
                     Collider a = shapes[i], b = shapes[j];
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || (ra != null && ra == rb) || !Overlap(a, b)) continue;
+                    // Two solid colliders touch only where one has a body that is not kinematic.
+                    if (!a.isTrigger && !b.isTrigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
                     now.Add((a, b));
                     Notify(a, b, touching.Contains((a, b)) ? "Stay" : "Enter");
                 }
@@ -188,10 +190,15 @@ namespace UnityEngine
         static void Notify(Collider a, Collider b, string phase)
         {
             bool trigger = a.isTrigger || b.isTrigger;
+            // Sent to the collider's object and to its Rigidbody's, disabled behaviours included.
             foreach (var (self, other) in new[] { (a, b), (b, a) })
-                foreach (var mb in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                    if (mb.enabled && !mb.destroyed)
+            {
+                Rigidbody body = self.attachedRigidbody;
+                var owners = body == null || body.gameObject == self.gameObject ? new[] { self.gameObject } : new[] { self.gameObject, body.gameObject };
+                foreach (var mb in owners.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+                    if (!mb.destroyed)
                         Loop.Send(mb, (trigger ? "OnTrigger" : "OnCollision") + phase, trigger ? other : new Collision { collider = other });
+            }
         }
 
         static bool Overlap(Collider a, Collider b)
