@@ -26,13 +26,13 @@ public class HoloTurret : MonoBehaviour
         GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().usedTurret=this.gameObject;
         GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().choiceReticle.transform.localScale=new Vector3(0.18f,0.18f,0.18f);
         GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().choiceReticle.transform.position=this.transform.position;
-        // With no target the target reticle is hidden by zero scale; otherwise only its position
-        // is moved, so it keeps whatever scale it had.
+        // With no target the target reticle is hidden by zero scale; otherwise it is shown on it.
         if (currentTarget==null){
             GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().targetReticle.transform.localScale = new Vector3(0f,0f,0f);
         }
         else{
             GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().targetReticle.transform.position=currentTarget.transform.position;
+            GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().targetReticle.transform.localScale=new Vector3(0.3f,0.3f,0.3f);
         }
     }
 }

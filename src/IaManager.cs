@@ -150,9 +150,7 @@ public class IaManager : MonoBehaviour
             {
                 if(system.GetComponent<TurretBehaviour>().Target.GetComponent<EnemySystems>().state == 2)
                 {
-                    // Random.Range with int bounds excludes the maximum, and Count - 1 is passed
-                    // as that maximum, so the last system in the list is never chosen.
-                    int target = Random.Range(0, system.GetComponent<TurretBehaviour>().Target.GetComponent<EnemySystems>().thisShip.GetComponent<ShipStats>().Systems.Count - 1);
+                    int target = Random.Range(0, system.GetComponent<TurretBehaviour>().Target.GetComponent<EnemySystems>().thisShip.GetComponent<ShipStats>().Systems.Count);
                     system.GetComponent<TurretBehaviour>().Target = system.GetComponent<TurretBehaviour>().Target.GetComponent<EnemySystems>().thisShip.GetComponent<ShipStats>().Systems[target];
                 }
             }
