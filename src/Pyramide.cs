@@ -100,7 +100,7 @@ public class Pyramide : MonoBehaviour {
     //Si on touche un control, on le récupère s'il existe (pour la hand dans les mains)
     private void OnTriggerStay (Collider other)  {
         // Only one of the three pieces can be turned at a time.
-        if(others[0].GetComponent<Pyramide>().isRotating != true && others[1].GetComponent<Pyramide>().isRotating != true){
+        if(!isRotating && others[0].GetComponent<Pyramide>().isRotating != true && others[1].GetComponent<Pyramide>().isRotating != true){
             if(!other.GetComponent<OvrAvatarHand>()){
                 if(other.transform.parent.parent.parent.GetComponent<OVRHand>()){
                     if(other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index) == true )

@@ -59,7 +59,12 @@ public static class Host
     public static bool HasQuit => Application.quit;
     public static IReadOnlyList<string> Log => Debug.log;
 
-    public static void Register(string path, UnityEngine.Object asset) => Resources.assets[path] = asset;
+    // A prefab is an asset, not part of the scene: the host builds it, then takes it out.
+    public static void Register(string path, UnityEngine.Object asset)
+    {
+        if (asset is GameObject prefab) foreach (var g in prefab.Subtree()) World.objects.Remove(g);
+        Resources.assets[path] = asset;
+    }
 
     // An asset such as an AudioClip, a Mesh or a Sprite; missing art is a blank placeholder.
     public static T Asset<T>(string name) where T : UnityEngine.Object

@@ -22,6 +22,15 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+
+        // A clone's event calls the clone's objects where the original's called the original's.
+        internal UnityEvent Copy(Func<object, object> remap)
+        {
+            var copy = (UnityEvent)Activator.CreateInstance(GetType(), true);
+            foreach (var l in listeners)
+                copy.listeners.Add(remap(l.Target) is UnityEngine.Object t && !ReferenceEquals(t, l.Target) ? (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), t, l.Method) : l);
+            return copy;
+        }
     }
 }
 
