@@ -84,6 +84,8 @@ public class BuildBehaviour : MonoBehaviour
                                 oneEnergyPanel.connectedPanel.SetActive(false);
                                 oneEnergyPanel.disconnectedPanel.SetActive(true);
                                 oneEnergyPanel.prise.GetComponent<BoxCollider>().isTrigger = true;
+                                oneEnergyPanel.prise.GetComponent<ButtonToVRPinch>().isAlreadyTaken = false;
+                                GameObject.Find("EnergyMonitor").GetComponent<EnergyRepartition>().panels[System.Array.IndexOf(GameObject.Find("EnergyMonitor").GetComponent<EnergyRepartition>().panels, ep)] = oneEnergyPanel;
                             }
                         }
                     }
@@ -187,6 +189,8 @@ public class BuildBehaviour : MonoBehaviour
                             oneEnergyPanel.connectedPanel.SetActive(false);
                             oneEnergyPanel.disconnectedPanel.SetActive(true);
                             oneEnergyPanel.prise.GetComponent<BoxCollider>().isTrigger = true;
+                            oneEnergyPanel.prise.GetComponent<ButtonToVRPinch>().isAlreadyTaken = false;
+                            GameObject.Find("EnergyMonitor").GetComponent<EnergyRepartition>().panels[System.Array.IndexOf(GameObject.Find("EnergyMonitor").GetComponent<EnergyRepartition>().panels, ep)] = oneEnergyPanel;
                         }
                     }
                 }

@@ -49,7 +49,9 @@ namespace UnityEngine
                 tMax = Math.Min(tMax, t2);
                 if (tMin > tMax || tMax < 0) return false;
             }
-            distance = tMin < 0 ? 0 : tMin;
+            // A ray that starts inside the box does not hit it.
+            if (tMin < 0) return false;
+            distance = tMin;
             normal = axes[hitAxis] * hitSign;
             if (Vector3.Dot(normal, dir) > 0) normal = -normal;
             return true;
@@ -68,10 +70,11 @@ namespace UnityEngine
             distance = 0; normal = default;
             Vector3 m = origin - Center;
             float b = Vector3.Dot(m, dir), c = m.sqrMagnitude - Radius * Radius;
-            if (c > 0 && b > 0) return false;
+            // A ray that starts inside the sphere does not hit it.
+            if (c < 0 || b > 0) return false;
             float disc = b * b - c;
             if (disc < 0) return false;
-            distance = Math.Max(0, -b - Mathf.Sqrt(disc));
+            distance = -b - Mathf.Sqrt(disc);
             normal = (origin + dir * distance - Center).normalized;
             return true;
         }
@@ -81,9 +84,12 @@ namespace UnityEngine
     {
         Mesh mesh;
         bool meshSet;
-        // Takes the mesh of its object's MeshFilter unless one is given.
+        // Takes the mesh its object's MeshFilter has when the collider is added, unless one is given.
         public Mesh sharedMesh { get => meshSet ? mesh : GetComponent<MeshFilter>()?.sharedMesh; set { mesh = value; meshSet = true; } }
+        void Awake() { if (!meshSet && GetComponent<MeshFilter>()?.sharedMesh != null) sharedMesh = GetComponent<MeshFilter>().sharedMesh; }
 
+        // Only front faces are hit (the engine's queriesHitBackfaces is off): those whose vertices
+        // run clockwise as the ray sees them, their normal Cross(b - a, c - a) facing the ray.
         internal override bool Raycast(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
         {
             distance = float.PositiveInfinity; normal = default;
@@ -96,7 +102,7 @@ namespace UnityEngine
                 Vector3 a = v[tris[i]], e1 = v[tris[i + 1]] - a, e2 = v[tris[i + 2]] - a;
                 Vector3 p = Vector3.Cross(dir, e2);
                 float det = Vector3.Dot(e1, p);
-                if (Math.Abs(det) < 1e-9f) continue;
+                if (det < 1e-9f) continue;
                 Vector3 s = origin - a;
                 float u = Vector3.Dot(s, p) / det;
                 if (u < 0 || u > 1) continue;
@@ -105,7 +111,6 @@ namespace UnityEngine
                 if (w < 0 || u + w > 1 || t < 0 || t >= distance) continue;
                 distance = t;
                 normal = Vector3.Cross(e1, e2).normalized;
-                if (Vector3.Dot(normal, dir) > 0) normal = -normal;
             }
             return !float.IsPositiveInfinity(distance);
         }
