@@ -50,7 +50,6 @@ namespace Photon.Pun
     public class PhotonView : MonoBehaviour
     {
         public Player Owner { get; internal set; }
-        public int ViewID { get; internal set; }
         // An object that no player owns belongs to the local client.
         public bool IsMine => Owner == null || Owner == PhotonNetwork.LocalPlayer;
     }
@@ -72,7 +71,7 @@ namespace Photon.Pun
     {
         internal static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
         internal static readonly List<MonoBehaviourPunCallbacks> callbackTargets = new List<MonoBehaviourPunCallbacks>();
-        static int lastActor, lastView;
+        static int lastActor;
         public static ServerSettings PhotonServerSettings { get; internal set; } = new ServerSettings();
         public static bool IsConnected { get; private set; }
         public static Player LocalPlayer { get; private set; }
@@ -120,7 +119,6 @@ namespace Photon.Pun
             foreach (var view in go.GetComponentsInChildren<PhotonView>(true))
             {
                 view.Owner = LocalPlayer;
-                view.ViewID = ++lastView;
             }
             return go;
         }

@@ -72,11 +72,6 @@ namespace UnityEngine
         public float endWidth { get; set; } = 1;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
-        public int positionCount
-        {
-            get => points.Length;
-            set => System.Array.Resize(ref points, value);
-        }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
         public Vector3 GetPosition(int index) => points[index];
     }

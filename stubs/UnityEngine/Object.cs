@@ -92,8 +92,6 @@ namespace UnityEngine
                 foreach (var g in child.gameObject.Subtree()) yield return g;
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
@@ -118,7 +116,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => World.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         public static GameObject FindGameObjectWithTag(string tag) => World.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => World.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
@@ -128,7 +125,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject.tag == t;
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
@@ -152,7 +148,6 @@ namespace UnityEngine
                 if (awoken && gameObject.activeInHierarchy) Loop.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -191,8 +186,6 @@ namespace UnityEngine
             co.done = true;
             coroutines.Remove(co);
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

@@ -20,7 +20,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
 
         // A clone's event calls the clone's objects where the original's called the original's.
@@ -56,7 +55,6 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public float fillAmount { get; set; } = 1;
-        public Sprite sprite { get; set; }
     }
 
     public class Button : Behaviour
