@@ -184,8 +184,9 @@ namespace UnityEngine
                     now.Add((a, b));
                     Notify(a, b, touching.Contains((a, b)) ? "Stay" : "Enter");
                 }
+            var live = Live().ToHashSet();
             foreach (var pair in touching.Where(p => !now.Contains(p)))
-                if (Live().Contains(pair.Item1) && Live().Contains(pair.Item2)) Notify(pair.Item1, pair.Item2, "Exit");
+                if (live.Contains(pair.Item1) && live.Contains(pair.Item2)) Notify(pair.Item1, pair.Item2, "Exit");
             touching = now;
         }
 
