@@ -174,6 +174,7 @@ public class BuildTests : GameTest
     {
         Scene();
         var m = Mod<TurretBehaviour>("Turret", V(5, 1.5f, 5));
+        var o = Mod<O2Behaviour>("O2", V(5, 1.5f, 5));
         Host.Run(6);
         var b = B(m);
         Aim(Wall);
@@ -190,10 +191,14 @@ public class BuildTests : GameTest
         Assert.Contains(m, GameObject.Find("HoloStrat").GetComponent<HoloStratBehaviour>().myWeapons);
         Assert.Equal("1", m.GetComponent<TurretBehaviour>().model.transform.parent.name);
         Assert.Equal(1, st.installedWeapons);
-        Assert.Empty(bb.inCargo);
         Assert.Same(m, bb.builts[0].objectToBuild);
         Assert.Equal("Buildables", b.transform.parent.name);
         Eq(Zero, b.transform.localScale);
+        Aim(V(-10, 1.5f, 0));
+        Take(B(o));
+        Eq(V(0, 270, 0), o.transform.eulerAngles);
+        Release();
+        Assert.Empty(bb.inCargo);
     }
 
     [Fact]

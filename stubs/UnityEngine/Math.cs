@@ -126,9 +126,9 @@ namespace UnityEngine
             float d = Vector3.Dot(a, b);
             if (d < -0.999999f)
             {
-                Vector3 axis = Vector3.Cross(Vector3.right, a);
-                if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, a);
-                return AngleAxis(180, axis);
+                // The half turn is about the axis square to `from` and the coordinate axis most nearly square to it.
+                float x = Mathf.Abs(a.x), y = Mathf.Abs(a.y), z = Mathf.Abs(a.z);
+                return AngleAxis(180, Vector3.Cross(x < y && x < z ? Vector3.right : y < z ? Vector3.up : Vector3.forward, a));
             }
             Vector3 c = Vector3.Cross(a, b);
             return Normalize(new Quaternion(c.x, c.y, c.z, 1 + d));
