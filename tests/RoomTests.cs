@@ -106,10 +106,10 @@ public class RoomTests : GameTest
         if (area) Host.SetPlayArea(pts);
         var bnd = Make<Text>("Bnd");
         var prefab = Make("Marker");
-        prefab.tag = "Marker";
+        prefab.tag = "Effect";
         Make<calibration>("Calibration").myPrefab = prefab;
         Host.Frame();
-        var clones = GameObject.FindGameObjectsWithTag("Marker").Where(g => g.name == "Marker(Clone)").Select(g => g.transform.position);
+        var clones = GameObject.FindGameObjectsWithTag("Effect").Where(g => g.name == "Marker(Clone)").Select(g => g.transform.position);
         Assert.Equal(area ? pts : new Vector3[0], clones);
         Assert.Equal(area ? string.Concat(pts.Select(p => "point " + p)) : "NO BOUNDARIES!", bnd.text);
     }

@@ -47,7 +47,8 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true;
         public Transform transform { get; }
-        public string tag { get; set; } = "Untagged";
+        string tagName = "Untagged";
+        public string tag { get => tagName; set => tagName = LayerMask.Declared(value); }
         public int layer { get; set; }
 
         public GameObject() : this("New Game Object") { }
@@ -115,8 +116,12 @@ namespace UnityEngine
         }
 
         public static GameObject Find(string name) => World.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => World.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => World.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            tag = LayerMask.Declared(tag);
+            return World.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        }
     }
 
     public class Component : Object
