@@ -43,6 +43,8 @@ public class AttachedSystems : MonoBehaviour
             }
             foreach (GameObject systeme in Attached)
             {
+                // The system leaves the pool while it picks, so it never links to itself.
+                bool isInPool = NotAttributed.Remove(systeme);
                 if (NotAttributed.Count > 0)
                 {
                     // S1 is removed so no system links to it, which makes it the starting point.
@@ -52,10 +54,7 @@ public class AttachedSystems : MonoBehaviour
                     }
                     // A value of 0 gives a one-in-ten chance of a second outgoing link.
                     int lol = Random.Range(0, 10);
-                    // The integer Random.Range excludes its upper bound, so the last pool entry is
-                    // never picked unless it is the only one; with a pool of 4 the index is 0 to
-                    // 2.
-                    int internArray = Random.Range(0, NotAttributed.Count - 1);
+                    int internArray = Random.Range(0, NotAttributed.Count);
                     Debug.Log(internArray);
                     Debug.Log(NotAttributed[internArray]);
                     systeme.GetComponent<SystemBehaviour>().canGoTo.Add(NotAttributed[internArray]);
@@ -64,7 +63,7 @@ public class AttachedSystems : MonoBehaviour
 
                     if (lol == 0 && NotAttributed.Count > 0)
                     {
-                        internArray = Random.Range(0, NotAttributed.Count - 1);
+                        internArray = Random.Range(0, NotAttributed.Count);
                         Debug.Log(internArray);
                         Debug.Log(NotAttributed[internArray]);
                         systeme.GetComponent<SystemBehaviour>().canGoTo.Add(NotAttributed[internArray]);
@@ -74,8 +73,12 @@ public class AttachedSystems : MonoBehaviour
                 }
                 else
                 {
-                    // Once the pool is empty, every remaining system leads to the final scene.
+                    // Once the pool holds no other system, the system leads to the final scene.
                     systeme.GetComponent<SystemBehaviour>().canGoTo.Add(finalScene);
+                }
+                if (isInPool && systeme.name != "S1")
+                {
+                    NotAttributed.Add(systeme);
                 }
             }
         }

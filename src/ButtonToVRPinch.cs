@@ -27,7 +27,7 @@ public class ButtonToVRPinch : MonoBehaviour
         // three parents up from the collider.
         if(other.GetComponent<OvrAvatarHand>() == null && isAlreadyTaken == false)
         {
-            if(other.transform.parent.parent.parent.GetComponent<OVRHand>() != null && other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index) && other.transform.parent.parent.parent.GetComponent<PinchTrajectory>().hasObject == false)
+            if(other.transform.parent?.parent?.parent?.GetComponent<OVRHand>() != null && other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index) && other.transform.parent.parent.parent.GetComponent<PinchTrajectory>().hasObject == false)
             {
                 // isAlreadyTaken is never reset here, so each button can be taken only once.
                 isAlreadyTaken = true;
@@ -95,7 +95,7 @@ public class ButtonToVRPinch : MonoBehaviour
     {
         if(other.GetComponent<OvrAvatarHand>() == null && isAlreadyTaken == false)
         {
-            if(other.transform.parent.parent.parent.GetComponent<OVRHand>() != null && other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index) && other.transform.parent.parent.parent.GetComponent<PinchTrajectory>().hasObject == false)
+            if(other.transform.parent?.parent?.parent?.GetComponent<OVRHand>() != null && other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index) && other.transform.parent.parent.parent.GetComponent<PinchTrajectory>().hasObject == false)
             {
                 isAlreadyTaken = true;
 

@@ -44,7 +44,7 @@ public class Cablage : MonoBehaviour
 
     public void Drawsphere(Vector3 Position, float size)
     {
-        GameObject SpheresCubes = new GameObject();
+        GameObject SpheresCubes = GameObject.CreatePrimitive(PrimitiveType.Sphere);
         SpheresCubes.transform.position = Position;
         SpheresCubes.transform.localScale = new Vector3(size, size, size);
       

@@ -87,7 +87,7 @@ public class DimensionWindow : MonoBehaviour
     {
         if (!other.GetComponent<OvrAvatarHand>())
         {
-            if (other.transform.parent.parent.parent.GetComponent<OVRHand>())
+            if (other.transform.parent?.parent?.parent?.GetComponent<OVRHand>())
             {
                 if (other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index))
                 {

@@ -38,10 +38,14 @@ public class Engine : MonoBehaviour
     }
 
     /// <summary>
-    /// Each level unlocks the next plug; prises needs more entries than the highest level reached.
+    /// Each level unlocks the next plug; once the last plug is unlocked nothing changes.
     /// </summary>
     public void Upgrade()
     {
+        if(level + 1 >= prises.Length)
+        {
+            return;
+        }
         level++;
         prises[level].tag = "PRISE";
         prises[level].GetComponent<MeshRenderer>().material = prise;

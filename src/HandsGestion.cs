@@ -46,7 +46,7 @@ public class HandsGestion : MonoBehaviour
 
         if(rightHand.GetComponent<OVRHand>().IsTracked == true && rightHand.GetComponent<OVRHand>().HandConfidence == OVRHand.TrackingConfidence.Low)
         {
-            leftHand.transform.localScale = new Vector3(0, 0, 0);
+            rightHand.transform.localScale = new Vector3(0, 0, 0);
 
             isRightTracked = true;
                     
@@ -63,8 +63,8 @@ public class HandsGestion : MonoBehaviour
         }
 
 
-        // This block runs last and overwrites the hand scales set above, so while either hand is
-        // tracked both hands end at full scale.
+        // This block runs last; while either hand is tracked, a hand tracked with low confidence
+        // stays hidden and the other hands show at full scale.
         if(isLeftTracked == false && isRightTracked == false)
         {
             avatar.transform.localScale = new Vector3(1, 1, 1);
@@ -74,8 +74,14 @@ public class HandsGestion : MonoBehaviour
         else
         {
             avatar.transform.localScale = new Vector3(0, 0, 0);
-            leftHand.transform.localScale = new Vector3(1, 1, 1);
-            rightHand.transform.localScale = new Vector3(1, 1, 1);
+            if(leftHand.GetComponent<OVRHand>().HandConfidence != OVRHand.TrackingConfidence.Low)
+            {
+                leftHand.transform.localScale = new Vector3(1, 1, 1);
+            }
+            if(rightHand.GetComponent<OVRHand>().HandConfidence != OVRHand.TrackingConfidence.Low)
+            {
+                rightHand.transform.localScale = new Vector3(1, 1, 1);
+            }
         }
 
     }

@@ -30,6 +30,7 @@ public class MeshGeneration : MonoBehaviour
         ShipUv = new Vector2[points.Length*2];
         ShipTriangles = new int[points.Length*6];
         int numV = 0;
+        debs="";
         for (int i=0;i<points.Length;i++)
         {
             //OUTSIDE

@@ -17,6 +17,8 @@ public class O2Behaviour : MonoBehaviour
     public Text percentage;
     public Text state;
     public AudioSource airHiss;
+    bool isRegenRunning;
+    bool isLeakRunning;
 
     void Start()
     {
@@ -40,20 +42,29 @@ public class O2Behaviour : MonoBehaviour
             Damage();
         }
     }
+    /// <summary>
+    /// The running flags stop a second coroutine chain from doubling the regen or leak rate.
+    /// </summary>
     public void BeginO2Regen()
     {
-        StartCoroutine(RegenO2());
+        if (!isRegenRunning)
+        {
+            StartCoroutine(RegenO2());
+        }
     }
     public void BeginO2Leaking()
     {
         if (airHiss != null){
             airHiss.Play();
         }
-        StartCoroutine(LeakingO2());
+        if (!isLeakRunning)
+        {
+            StartCoroutine(LeakingO2());
+        }
     }
     public void Damage()
     {
-        // State is capped at 2; each Damage call at 2 starts another leak coroutine.
+        // State is capped at 2.
         if (stateOfGenerator<2){
             stateOfGenerator+=1;
         }
@@ -68,7 +79,6 @@ public class O2Behaviour : MonoBehaviour
     }
     public void Repair()
     {
-        // Each Repair call at 0 starts another regen coroutine as well.
         if (stateOfGenerator>0){
             if (airHiss != null){
                 airHiss.Stop();
@@ -98,7 +108,9 @@ public class O2Behaviour : MonoBehaviour
     {
         // Every quarter second while working and powered, oxygen gains 0.05, about 0.2 per second,
         // and clamps to 100 at the end.
+        isRegenRunning = true;
         yield return new WaitForSeconds(0.25f);
+        isRegenRunning = false;
         // The loop ends by itself once the state changes or energy drops below 1.
         if (currentO2<100f && stateOfGenerator==0 && GetComponent<Energy>().energy==1){
             currentO2+=0.05f;
@@ -118,7 +130,9 @@ public class O2Behaviour : MonoBehaviour
     }
     IEnumerator LeakingO2()
     {
+        isLeakRunning = true;
         yield return new WaitForSeconds(0.25f);
+        isLeakRunning = false;
         // Leaks 0.3 every quarter second, about 1.2 per second, and is set to exactly 0 once it
         // runs out while broken.
         if (currentO2>0f && stateOfGenerator==2){

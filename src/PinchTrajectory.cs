@@ -141,6 +141,11 @@ public class PinchTrajectory : MonoBehaviour
                     else if (hit.collider.gameObject.tag == "PRISE")
                     {
                         Debug.Log("PRISE");
+                        // A socket aimed at before this one goes back to showing disconnected.
+                        if (cableTo != null)
+                        {
+                            cableTo.GetComponent<MeshRenderer>().material = Resources.Load("Materials/CableDisconnected", typeof(Material)) as Material;
+                        }
                         cableTo = hit.transform.gameObject;
                         cableTo.GetComponent<MeshRenderer>().material = Resources.Load("Materials/CableConnected", typeof(Material)) as Material;
                         cableFrom.GetComponent<MeshRenderer>().material = Resources.Load("Materials/CableConnected", typeof(Material)) as Material;
@@ -295,6 +300,11 @@ public class PinchTrajectory : MonoBehaviour
                         else if (hit.collider.gameObject.tag == "PRISE")
                         {
                             Debug.Log("PRISE");
+                            // A socket aimed at before this one goes back to showing disconnected.
+                            if (cableTo != null)
+                            {
+                                cableTo.GetComponent<MeshRenderer>().material = Resources.Load("Materials/CableDisconnected", typeof(Material)) as Material;
+                            }
                             cableTo = hit.transform.gameObject;
                             cableTo.GetComponent<MeshRenderer>().material = Resources.Load("Materials/CableConnected", typeof(Material)) as Material;
                             cableFrom.GetComponent<MeshRenderer>().material = Resources.Load("Materials/CableConnected", typeof(Material)) as Material;

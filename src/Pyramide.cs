@@ -54,10 +54,9 @@ public class Pyramide : MonoBehaviour {
                         init = false;
                         DownSound.Play();
                         this.GetComponent<Animator>().Play("DownControl");
-                        // The puzzle is solved only when this piece and both others are at a local
-                        // y angle below 1 degree. Euler angles wrap to 0–360, so 359 does not
-                        // count.
-                        if(this.transform.parent.localEulerAngles.y < 1 && others[0].transform.parent.localEulerAngles.y < 1 && others[1].transform.parent.localEulerAngles.y < 1){
+                        // The puzzle is solved only when this piece and both others are within 1
+                        // degree of a local y angle of 0, on either side of it.
+                        if(Mathf.Abs(Mathf.DeltaAngle(0, this.transform.parent.localEulerAngles.y)) < 1 && Mathf.Abs(Mathf.DeltaAngle(0, others[0].transform.parent.localEulerAngles.y)) < 1 && Mathf.Abs(Mathf.DeltaAngle(0, others[1].transform.parent.localEulerAngles.y)) < 1){
                             Victory();
                         }
                     }
@@ -71,7 +70,7 @@ public class Pyramide : MonoBehaviour {
                     init = false;
                     DownSound.Play();
                     this.GetComponent<Animator>().Play("DownControl");
-                    if(this.transform.parent.localEulerAngles.y < 1 && others[0].transform.parent.localEulerAngles.y < 1 && others[1].transform.parent.localEulerAngles.y < 1){
+                    if(Mathf.Abs(Mathf.DeltaAngle(0, this.transform.parent.localEulerAngles.y)) < 1 && Mathf.Abs(Mathf.DeltaAngle(0, others[0].transform.parent.localEulerAngles.y)) < 1 && Mathf.Abs(Mathf.DeltaAngle(0, others[1].transform.parent.localEulerAngles.y)) < 1){
                             Victory();
                     }
                 }
@@ -102,7 +101,7 @@ public class Pyramide : MonoBehaviour {
         // Only one of the three pieces can be turned at a time.
         if(!isRotating && others[0].GetComponent<Pyramide>().isRotating != true && others[1].GetComponent<Pyramide>().isRotating != true){
             if(!other.GetComponent<OvrAvatarHand>()){
-                if(other.transform.parent.parent.parent.GetComponent<OVRHand>()){
+                if(other.transform.parent?.parent?.parent?.GetComponent<OVRHand>()){
                     if(other.transform.parent.parent.parent.GetComponent<OVRHand>().GetFingerIsPinching(OVRHand.HandFinger.Index) == true )
                     {
                         hand = other.gameObject;

@@ -42,7 +42,7 @@ public class RepairStation : MonoBehaviour
             if (!other.GetComponent<OvrAvatarHand>())
             {
                 
-                if (other.transform.parent.parent.parent.GetComponent<OVRHand>())
+                if (other.transform.parent?.parent?.parent?.GetComponent<OVRHand>())
                 {
                     isInContact = true;
                     Hand = other.transform.parent.parent.parent.gameObject;

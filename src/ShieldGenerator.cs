@@ -63,10 +63,14 @@ public class ShieldGenerator : MonoBehaviour
 
 
     /// <summary>
-    /// Each level activates the next socket; prises must hold at least level + 1 entries.
+    /// Each level activates the next socket; once the last socket is active nothing changes.
     /// </summary>
     public void Upgrade()
     {
+        if (level + 1 >= prises.Length)
+        {
+            return;
+        }
         level += 1;
         prises[level].tag = "PRISE";
         prises[level].GetComponent<MeshRenderer>().material = prise;

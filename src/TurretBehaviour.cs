@@ -24,6 +24,7 @@ public class TurretBehaviour : MonoBehaviour
     public GameObject FireBtn, AutoBtn, lowEnergy,holoStratPlace;
     public float actualReload;
     bool canShoot;
+    bool isReloading;
 
 
     void Start()
@@ -90,12 +91,17 @@ public class TurretBehaviour : MonoBehaviour
 
     /// <summary>
     /// Adds 0.1 every 0.1 s, so a cooldown of 3 takes about 30 steps; the jauge shows actualReload
-    /// / cooldown.
+    /// / cooldown. isReloading stops a second chain from doubling the reload rate.
     /// </summary>
     IEnumerator Reload()
     {
-
+        if (isReloading)
+        {
+            yield break;
+        }
+        isReloading = true;
         yield return new WaitForSeconds(0.1f);
+        isReloading = false;
         // When not working the chain stops, leaving the reload where it was.
         if (isWorking)
         {

@@ -50,13 +50,12 @@ public class UseButton : MonoBehaviour
         // LateUpdate.
         if(transform.position.y < oldY)
         {
-            // The colliding object must have a parent, and its name selects the controller to
-            // vibrate.
-            if(collision.collider.gameObject.transform.parent.name == "LeftHand")
+            // The name of the colliding object's parent, if any, selects the controller to vibrate.
+            if(collision.collider.gameObject.transform.parent?.name == "LeftHand")
             {
                 SetControllerVibration(0.1f, 0.1f, Controller.LTouch);
             }
-            if (collision.collider.gameObject.transform.parent.name == "RightHand")
+            if (collision.collider.gameObject.transform.parent?.name == "RightHand")
             {
                 SetControllerVibration(0.1f, 0.1f, Controller.RTouch);
             }

@@ -68,7 +68,7 @@ public class cable2 : MonoBehaviour
     }
 
     public static void Drawsphere(Vector3 Position, float size){
-       GameObject gameObj = new GameObject();
+       GameObject gameObj = GameObject.CreatePrimitive(PrimitiveType.Sphere);
 		gameObj.transform.position = Position;
 		gameObj.transform.localScale = new Vector3(size, size, size); 
     }

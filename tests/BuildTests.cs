@@ -257,6 +257,10 @@ public class BuildTests : GameTest
         GameObject s = S(m), p = er.panels[1].prise;
         Aim(s.transform.position);
         Take(p);
+        S(m, 2).tag = "PRISE";
+        Aim(S(m, 2).transform.position);
+        Host.Frame();
+        Assert.True(Mat(s) == dis && Mat(S(m, 2)) == con);
         Aim(V(5, 1.5f, 3));
         Host.Frame();
         var c = pt.cable;

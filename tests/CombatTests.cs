@@ -145,7 +145,10 @@ public class CombatTests : GameTest
 		var mine = Sys(me);
 		var t = Turret(ai);
 		t.initTurret();
+		t.initTurret();
 		Assert.Equal(mine.gameObject, t.Target);
+		Host.Run(0.35f);
+		Assert.Equal(0.3f, t.actualReload, 3);
 		t.Shoot();
 		Assert.True(Anim(ai, "Tir"));
 		ai.GetComponent<Animator>().Play("AttaqueAutour");
@@ -272,6 +275,10 @@ public class CombatTests : GameTest
 		s.life = 0;
 		s.Damage(2);
 		Assert.Equal("BROKEN", o.state.text);
+		s.life = 50;
+		s.Damage(2);
+		s.life = 0;
+		s.Damage(2);
 		Assert.True(o.airHiss.isPlaying);
 		Host.Run(1.1f);
 		Assert.Equal(98.8f, o.currentO2, 3);
@@ -286,6 +293,7 @@ public class CombatTests : GameTest
 		s.life = 100;
 		s.Damage(2);
 		Assert.Equal("WORKING", o.state.text);
+		o.GetComponent<Energy>().ChangeCableState();
 		Host.Run(1.1f);
 		Assert.Equal(held + 0.2f, me.o2, 3);
 		o.currentO2 = 99.99f;

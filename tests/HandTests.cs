@@ -209,8 +209,11 @@ public class HandTests : GameTest
         Host.SetHand(r, right);
         Host.Frame();
         Near(avatar ? Vector3.one : Vector3.zero, g.avatar.transform.localScale);
-        Near(avatar ? Vector3.zero : Vector3.one, l.transform.localScale);
+        Near(avatar || left ? Vector3.zero : Vector3.one, l.transform.localScale);
         Near(avatar ? Vector3.zero : Vector3.one, r.transform.localScale);
+        Host.SetHand(r, confidence: OVRHand.TrackingConfidence.Low);
+        Host.Frame();
+        Near(Vector3.zero, r.transform.localScale);
     }
 
     [Theory, InlineData("Btn", false, 1), InlineData("NextBtn", false, 2), InlineData("Btn", true, 2)]

@@ -77,7 +77,7 @@ public class StarMapTests : GameTest
     [Fact]
     public void RandomLinksDrawFromThePool()
     {
-        bool sawTwo = false, sawFinal = false;
+        bool sawTwo = false, sawFinal = false, sawLast = false;
         for (int seed = 0; seed < 30; seed++)
         {
             Host.Reset();
@@ -90,17 +90,19 @@ public class StarMapTests : GameTest
             for (int i = 0; i < 6; i++)
             {
                 var to = sys[i].GetComponent<SystemBehaviour>().canGoTo;
-                bool poolEmpty = sys.Skip(2).All(linked.Contains);
+                bool poolEmpty = sys.Skip(2).All(s => s == sys[i] || linked.Contains(s));
                 Assert.Equal(poolEmpty, to.Contains(final));
                 Assert.InRange(to.Count, 1, poolEmpty ? 1 : 2);
                 Assert.DoesNotContain(sys[0], to);
+                Assert.DoesNotContain(sys[i], to);
                 if (i >= 1) Assert.DoesNotContain(sys[1], to);
                 Assert.Empty(to.Intersect(linked));
                 linked.AddRange(to.Where(t => t != final));
                 sawTwo |= to.Count == 2; sawFinal |= poolEmpty;
             }
+            sawLast |= sys[0].GetComponent<SystemBehaviour>().canGoTo.Contains(sys[5]);
         }
-        Assert.True(sawTwo && sawFinal);
+        Assert.True(sawTwo && sawFinal && sawLast);
     }
 
     void AssertShown()
@@ -368,6 +370,7 @@ public class StarMapTests : GameTest
     public void TurningPiecesHomeSolvesPyramid()
     {
         Pyramid(348.75f);
+        pieces[1].transform.parent.localEulerAngles = new Vector3(0, 359.5f, 0);
         Assert.True(Anim(pieces[0].gameObject, "UpControl"));
         At(tip, 0, -15);
         Host.Frame();

@@ -42,6 +42,8 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
     }
 
+    public enum PrimitiveType { Sphere }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
@@ -59,6 +61,14 @@ namespace UnityEngine
             this.components.Add(transform);
             World.objects.Add(this);
             foreach (Type t in components) AddComponent(t);
+        }
+
+        // The primitive's mesh is a blank placeholder for the engine's built-in one.
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer), typeof(SphereCollider));
+            go.GetComponent<MeshFilter>().sharedMesh = new Mesh { name = type.ToString() };
+            return go;
         }
 
         public GameObject gameObject => this;
